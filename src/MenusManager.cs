@@ -44,7 +44,6 @@ public class MenusManager : MonoBehaviour
 
             string lastLevel = PlayerPrefs.GetString("LastLevel");
             SceneManager.LoadScene(lastLevel);
-            int levelNumber = int.Parse(lastLevel);
             int buildIndex = SceneManager.GetActiveScene().buildIndex;
         }
     }
@@ -123,12 +122,12 @@ public class MenusManager : MonoBehaviour
 
     public void RateUs()
     {
-      
+        Application.OpenURL("market://details?id=" + Application.identifier);
     }
 
     public void MoreGames()
     {
-       
+        Application.OpenURL("market://search?q=pub:" + Application.companyName);
     }
 
     /// <summary>
