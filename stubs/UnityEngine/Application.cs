@@ -22,7 +22,7 @@ namespace UnityEngine.SceneManagement
         public static string[] scenes = new string[0];
         public static Action<Scene> sceneBuilder;
         static Scene active;
-        static int? pending;
+        internal static int? pending;
 
         public static Scene GetActiveScene() => active;
 
