@@ -73,7 +73,7 @@ public static class Example
         cups = new List<GameObject>();
         foreach (var balls in cupsGiven)
         {
-            var cup = new GameObject("Cup " + cups.Count) { tag = "Cup" };
+            var cup = new GameObject("Cup " + cups.Count) { tag = "Cup", layer = 6 };
             cup.transform.position = new Vector3(2 * cups.Count, 0);
             cup.AddComponent<BoxCollider>();
             game.Cups.Add(cup.AddComponent<CupsManager>());
@@ -82,6 +82,7 @@ public static class Example
                 var ball = new GameObject(balls[i].ToString()) { tag = "Sphere" };
                 ball.transform.position = new Vector3(cup.transform.position.x, 0.45f + 0.4f * i);
                 ball.AddComponent<MeshRenderer>().material.color = colours[balls[i]];
+                ball.AddComponent<BoxCollider>().size = new Vector3(0.4f, 0.4f, 0.4f);
                 ball.transform.SetParent(cup.transform);
             }
             cups.Add(cup);

@@ -58,9 +58,11 @@ public class GameManager : MonoBehaviour
         if (Input.GetMouseButtonDown(0))
         {
             RaycastHit hit;
-            bool SelectRaycast = Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit, CupsLayer);
+            bool SelectRaycast = Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit, Mathf.Infinity, CupsLayer);
             if (!SelectRaycast) return;
             var childCount = hit.transform.childCount;
+            // With nothing held, an empty cup has no top ball to lift.
+            if (!selected && childCount == 0) return;
             if (SelectRaycast && !selected)
             {
                 for (int i = 0; i < NumberofSpheres; i++)

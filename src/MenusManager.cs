@@ -43,7 +43,12 @@ public class MenusManager : MonoBehaviour
             Loded = true;
 
             string lastLevel = PlayerPrefs.GetString("LastLevel");
-            SceneManager.LoadScene(lastLevel);
+            // A first run has no saved level and stays in this scene.
+            if (lastLevel != "")
+            {
+                SceneManager.LoadScene(lastLevel);
+                int levelNumber = int.Parse(lastLevel);
+            }
             int buildIndex = SceneManager.GetActiveScene().buildIndex;
         }
     }

@@ -282,7 +282,8 @@ public class SDKManager : MonoBehaviour
                             }
                             else if (PlayerPrefs.GetInt("结算") == 4 || PlayerPrefs.GetInt("结算") == 1)
                             {
-                                jo.Call("UShowFullScreenVideo", ID);
+                                // VIVO initialises slot 2001 as an interstitial, so it shows one there.
+                                jo.Call(symbol == "VIVO" ? "UShowInterstitialAd" : "UShowFullScreenVideo", ID);
                                 PlayerPrefs.SetInt("结算", 4);
                             }
                             PlayerPrefs.SetInt("结算", PlayerPrefs.GetInt("结算") - 1);

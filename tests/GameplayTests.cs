@@ -20,6 +20,17 @@ public class GameplayTests : Play
     }
 
     [Fact]
+    public void OnlyACupTakesATapAndAnEmptyOneGivesNoBall()
+    {
+        Start("RRG", "GG", "-");
+        Assert.DoesNotContain("Exception", Run("tap 4 0"));
+        Assert.Equal("none", Show("held"));
+        Run("tap 0 0", "tap 2 0.85");
+        Assert.Equal("G 2", Show("held"));
+        Assert.Equal("(Cup): G 0.45, G 0.85", Show("Cup 1"));
+    }
+
+    [Fact]
     public void AFullCupRefusesTheDropUntilACupWithRoomIsTapped()
     {
         Start("RRRR", "G", "-");

@@ -14,7 +14,7 @@ public class MenusTests : Play
     public void StartGameOnAFirstRunHidesTheTitleAndStays()
     {
         Start("RGRG");
-        Assert.DoesNotContain("Exception", Run("click Menus Manager.StartGame"));
+        Assert.DoesNotMatch("Exception|couldn't be loaded", Run("click Menus Manager.StartGame"));
         Assert.Equal("1 (build index 0)", Show("scene"));
         Assert.Contains("Title off", Show("panels"));
     }

@@ -38,10 +38,10 @@ public class SdkTests : Play
         Assert.Equal(third, Requests(3, 1001, 7));
         Assert.Equal(third.Replace("1001", "2001"), Requests(4, 2001, 7));
         Start("--android", "RGRG");
-        var win = Requests(4, 2001, 2);
+        var win = Requests(4, 2001, 3);
         Start("--android", "--channel", "YYH", "RGRG");
-        Assert.Equal("UShowInterstitialAd 1001 / UShowInterstitialAd 1001 / UShowFullScreenVideo 2001 / - / - / UShowFullScreenVideo 2001 / - / - / UShowFullScreenVideo 2001",
-            win + " / " + Requests(4, 2001, 7));
+        Assert.Equal("UShowInterstitialAd 1001 / UShowInterstitialAd 1001 / UShowInterstitialAd 2001 / - / - / UShowFullScreenVideo 2001 / - / - / UShowFullScreenVideo 2001",
+            win + " / " + Requests(4, 2001, 6));
     }
 
     [Fact]

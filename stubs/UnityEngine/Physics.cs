@@ -18,6 +18,7 @@ namespace UnityEngine
 
     public static class Mathf
     {
+        public const float Infinity = float.PositiveInfinity;
         public static float Abs(float f) => Math.Abs(f);
     }
 
@@ -63,12 +64,12 @@ namespace UnityEngine
 
     public static class Physics
     {
-        /// <summary>Hits the nearest collider along the ray within maxDistance.</summary>
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+        /// <summary>Hits the nearest collider along the ray within maxDistance, on the layers in layerMask.</summary>
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = -1)
         {
             hitInfo = default;
             hitInfo.distance = maxDistance;
-            foreach (var c in Engine.Active().SelectMany(g => g.components.OfType<BoxCollider>()))
+            foreach (var c in Engine.Active().Where(g => (layerMask & 1 << g.layer) != 0).SelectMany(g => g.components.OfType<BoxCollider>()))
             {
                 if (c.Hit(ray, out float d) && d <= hitInfo.distance) hitInfo = new RaycastHit { transform = c.transform, distance = d };
             }
