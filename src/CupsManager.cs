@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class CupsManager : MonoBehaviour
 {
-    public static int Index;
+    public static int FullCupsCount;
 
     private bool allow = false;
 
@@ -17,7 +17,7 @@ public class CupsManager : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        Index = 0;
+        FullCupsCount = 0;
         // Four spheres make one full cup, so 12 "Sphere" objects at start give 3 cups that must be
         // filled.
         CupsCount = GameObject.FindGameObjectsWithTag("Sphere").Length / 4;
@@ -27,7 +27,7 @@ public class CupsManager : MonoBehaviour
     void Update()
     {
         // Other cups may not have retagged yet this frame, so the count can lag by a frame.
-        Index = GameObject.FindGameObjectsWithTag("Player").Length;
+        FullCupsCount = GameObject.FindGameObjectsWithTag("Player").Length;
 
         if(this.gameObject.transform.childCount == 4  &&  this.gameObject.transform.GetChild(0).gameObject.GetComponent<MeshRenderer>().material.color == this.gameObject.transform.GetChild(1).gameObject.GetComponent<MeshRenderer>().material.color &&  this.gameObject.transform.GetChild(1).gameObject.GetComponent<MeshRenderer>().material.color ==  this.gameObject.transform.GetChild(2).gameObject.GetComponent<MeshRenderer>().material.color &&  this.gameObject.transform.GetChild(2).gameObject.GetComponent<MeshRenderer>().material.color == this.gameObject.transform.GetChild(3).gameObject.GetComponent<MeshRenderer>().material.color)
         {
@@ -38,7 +38,7 @@ public class CupsManager : MonoBehaviour
         }
 
         // Nothing here sets it back to false, so it stays true until the scene reloads.
-        if(Index == CupsCount)
+        if(FullCupsCount == CupsCount)
         {
             LevelCompleted = true;
         }

@@ -84,8 +84,8 @@ public class MenusManager : MonoBehaviour
         }
         else
         {
-            // Index is static and outlives the scene, so it is cleared before loading.
-            CupsManager.Index = 0;
+            // FullCupsCount is static and outlives the scene, so it is cleared before loading.
+            CupsManager.FullCupsCount = 0;
             SceneManager.LoadScene(nextLevel);
             PlayerPrefs.SetString("LastLevel", nextLevel);
         }
@@ -104,7 +104,7 @@ public class MenusManager : MonoBehaviour
         }
         else
         {
-            CupsManager.Index = 0;
+            CupsManager.FullCupsCount = 0;
             SceneManager.LoadScene(nextLevel);
             PlayerPrefs.SetString("LastLevel", nextLevel);
         }
@@ -113,7 +113,7 @@ public class MenusManager : MonoBehaviour
     public void ReloadLevel()
     {
         SDKManager.GetInstance().AdShowRequest_Unity(3, 1001);
-        CupsManager.Index = 0;
+        CupsManager.FullCupsCount = 0;
         SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex, LoadSceneMode.Single);
     }
 
