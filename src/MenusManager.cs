@@ -22,8 +22,8 @@ public class MenusManager : MonoBehaviour
       
             // nextLevel must be an integer scene name, and int.Parse throws otherwise. The label
             // shows one less, so "5" shows level 4.
-            int nmum = int.Parse(nextLevel) - 1;
-            LevelText.text = "关卡  " + nmum;
+            int shownLevel = int.Parse(nextLevel) - 1;
+            LevelText.text = "关卡  " + shownLevel;
        
     }
 
