@@ -47,9 +47,7 @@ public class MenusManager : MonoBehaviour
             if (lastLevel != "")
             {
                 SceneManager.LoadScene(lastLevel);
-                int levelNumber = int.Parse(lastLevel);
             }
-            int buildIndex = SceneManager.GetActiveScene().buildIndex;
         }
     }
 
