@@ -70,9 +70,7 @@ namespace Talteto
             cacheGradient = new Gradient();
             // colorKeys and alphaKeys return copies, so later edits to gradient leave
             // cacheGradient as the keys this mesh was built from.
-            var _tempColorKey = gradient.colorKeys;
-            var _tempAlphaKey = gradient.alphaKeys;
-            cacheGradient.SetKeys(_tempColorKey, _tempAlphaKey);
+            cacheGradient.SetKeys(gradient.colorKeys, gradient.alphaKeys);
 
             return mesh;
         }
