@@ -101,11 +101,11 @@ namespace Talteto
         /// </summary>
         protected virtual bool IsColorKeyApproxEqual(GradientColorKey _colorKey1, GradientColorKey _colorKey2)
         {
-            var _value = 0.01f;
-            if (Mathf.Abs(_colorKey1.time - _colorKey2.time) > _value) return false;
-            if (Mathf.Abs(_colorKey1.color.r - _colorKey2.color.r) > _value) return false;
-            if (Mathf.Abs(_colorKey1.color.g - _colorKey2.color.g) > _value) return false;
-            if (Mathf.Abs(_colorKey1.color.b - _colorKey2.color.b) > _value) return false;
+            var _tolerance = 0.01f;
+            if (Mathf.Abs(_colorKey1.time - _colorKey2.time) > _tolerance) return false;
+            if (Mathf.Abs(_colorKey1.color.r - _colorKey2.color.r) > _tolerance) return false;
+            if (Mathf.Abs(_colorKey1.color.g - _colorKey2.color.g) > _tolerance) return false;
+            if (Mathf.Abs(_colorKey1.color.b - _colorKey2.color.b) > _tolerance) return false;
 
             return true;
         }
