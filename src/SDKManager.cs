@@ -190,7 +190,7 @@ public class SDKManager : MonoBehaviour
         ao.Call(Method, ao, adId, openId, gravity, limit);
     }
 
-    private void InitializeAds2(string Method, AndroidJavaObject ao, string[] adId, string openId, int gravity, int limit)
+    private void InitializeAds(string Method, AndroidJavaObject ao, string[] adId, string openId, int gravity, int limit)
     {
         ao.Call(Method, ao, adId, openId, gravity, limit);
     }
